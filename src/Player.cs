@@ -60,7 +60,8 @@ namespace Race
         {
             this.map = map;
             this.tileSet = tileSet;
-            sprite = new Sprite(imagePlayer, new Vector2(DmaGame.Width / 2, DmaGame.Height / 2), maxSpeed, columns, rows, framesPerSecond);
+            this.position = Position;
+            sprite = new Sprite(imagePlayer, Position, maxSpeed, columns, rows, framesPerSecond);
             state = WalkRight.GetInstance();
             scrolling = false;
 
@@ -75,8 +76,8 @@ namespace Race
             maxVerticalSpeed = 10;
             maxRunningSpeed = 10;
 
-            xTile = (int)Math.Floor(sprite.Position.X / tileSet.TileWidth);
-            yTile = (int)Math.Floor(sprite.Position.Y / tileSet.TileHeight);
+            xTile = (int)Math.Floor(sprite.Position.X / (tileSet.TileWidth * Race.scale));
+            yTile = (int)Math.Floor(sprite.Position.Y / (tileSet.TileHeight * Race.scale));
         }
 
         public Sprite Sprite

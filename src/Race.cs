@@ -41,7 +41,7 @@ namespace Race
             spriteBatch = new SpriteBatch(GraphicsDevice);
             var tileSet = new TileSet(Texture2D.FromFile(GraphicsDevice, Path.Combine(content, "tiles.png")), 2, 1);
             map = new Map(tileSet, Path.Combine(content, "level.txt"));
-            player = new Player(map, tileSet, Texture2D.FromFile(GraphicsDevice, Path.Combine(content, "player.png")), Vector2.Zero, 10, 4, 2, 8);
+            player = new Player(map, tileSet, Texture2D.FromFile(GraphicsDevice, Path.Combine(content, "player.png")), new Vector2(DmaGame.Width / 2, DmaGame.Height / 2), 10, 4, 2, 8);
         }
 
         protected override void Update(GameTime gameTime)

@@ -87,6 +87,11 @@ namespace Race
             Assert.NotEqual(Color.CornflowerBlue, ScreenAt(DmaGame.Width / 2, Ground - Tile));
             Assert.NotEqual(Color.CornflowerBlue, ScreenAt(DmaGame.Width / 2, Ground + Tile / 2));
             Assert.Equal(Color.CornflowerBlue, ScreenAt(DmaGame.Width / 2, Ground - 3 * Tile));
+
+            var spawn = new Vector2(5 * Tile, 2 * Tile);
+            var spawned = new Player(player.Map, player.TileSet, new Texture2D(race.GraphicsDevice, 64, 64), spawn, 10, 4, 2, 8);
+            Assert.Equal(spawn, spawned.Sprite.Position);
+            Assert.Equal(spawn, spawned.Position);
         }
 
         [Fact]
