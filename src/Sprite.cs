@@ -60,8 +60,8 @@ namespace Race
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            // Drawn at a fixed scale of 3 around the centred origin.
-            spriteBatch.Draw(imageSprite, position, animation.Rectangle, Color.White, 0f, origin, 3f, SpriteEffects.None, 0f);
+            // Drawn at Race.scale around the centred origin.
+            spriteBatch.Draw(imageSprite, position, animation.Rectangle, Color.White, 0f, origin, Race.scale, SpriteEffects.None, 0f);
         }
     }
 }
