@@ -252,7 +252,7 @@ namespace Race
 
             // Gravity adds 0.5 per frame to vertical speed, so from rest it reaches the clamp of
             // 10 after twenty frames.
-            vel = new Vector2(vel.X, vel.Y) + new Vector2(0, gravity);
+            vel += new Vector2(0, gravity);
 
             //velocity clamping
             vel = new Vector2(MathHelper.Clamp(vel.X, -maxRunningSpeed, maxRunningSpeed),
